@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Deaths switches this off when the tank dies.
+public class Shooting : MonoBehaviour
+{
+}

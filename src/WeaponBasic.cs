@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponBasic : MonoBehaviour
+{
+    public string weaponName;
+}
