@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -21,5 +22,24 @@ public class GameControlTests
         Assert.Equal(KeyCode.UpArrow, next.forward);
         Assert.Equal(KeyCode.LeftShift, next.handBrake);
         Assert.Equal(KeyCode.S, next.backward);
+    }
+
+    [Fact]
+    public void SpawnTonkAddsAnEnemyCopyOfTheDisplayTankWithItsOwnParts()
+    {
+        Program.BuildRange();
+        Assert.True(Program.Run("spawn"));
+        Initialization tonk = GameControl.tankList.Last();
+        Assert.Equal(3, GameControl.tankList.Count);
+        Assert.NotSame(Program.tanks[0], tonk);
+        Assert.False(tonk.isPlayer);
+        Assert.False(tonk.isFriendly);
+        Assert.Equal("Tonk", tonk.name);
+        Assert.InRange(tonk.transform.position.x, -90f, 89f);
+        Assert.InRange(tonk.transform.position.z, -90f, 89f);
+        Assert.Same(tonk.transform, tonk.turretObject.transform.parent);
+        Assert.Same(tonk.turretObject.transform, tonk.barrelObject.transform.parent);
+        Assert.All(tonk.partList, part => Assert.Same(tonk.transform, part.transform.root));
+        Assert.Same(tonk.transform, tonk.healthHUD.transform.parent);
     }
 }
