@@ -62,7 +62,8 @@ namespace UnityEngine
 
     public class TerrainCollider : Collider
     {
-        internal override float Distance(Vector3 origin, Vector3 direction) => direction.y == 0f ? -1f : (transform.position.y - origin.y) / direction.y;
+        // Solid below its surface: only a ray coming down from above meets it.
+        internal override float Distance(Vector3 origin, Vector3 direction) => origin.y > transform.position.y && direction.y < 0f ? (transform.position.y - origin.y) / direction.y : -1f;
     }
 
     public struct RaycastHit
