@@ -201,8 +201,8 @@ public class GameControl : MonoBehaviour
             return;
         }
 
-        // Unlike Deaths.DamageTank, health here loses damage * armorBlock, and no damage numbers
-        // are spawned. Example: armorBlock 0.4 and 50 damage take 20 health and 50 armour, with
+        // As in Deaths.DamageTank, health loses damage * (1 - armorBlock), but no damage numbers
+        // are spawned. Example: armorBlock 0.4 and 50 damage take 30 health and 50 armour, with
         // armour floored at 0.
         Initialization targetTank = targetGameObject.GetComponent<Initialization>();
         int damageTaken = 0;
@@ -211,7 +211,7 @@ public class GameControl : MonoBehaviour
         if (targetTank.armorBlock > 0 && targetTank.armor > 0)
         {
             //damage calculations
-            damageTaken = Mathf.RoundToInt(damageDealt * targetTank.armorBlock);
+            damageTaken = Mathf.RoundToInt(damageDealt * (1 - targetTank.armorBlock));
 
             //health applications
             targetTank.armor -= Mathf.RoundToInt(damageDealt);

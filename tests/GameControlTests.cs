@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // The stand-in engine is one scene shared by every test, so they run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,7 @@ public class GameControlTests
         Assert.Equal(KeyCode.UpArrow, next.forward);
         Assert.Equal(KeyCode.LeftShift, next.handBrake);
         Assert.Equal(KeyCode.S, next.backward);
+        Assert.Same(first, GameControl.gc);
     }
 
     [Fact]
@@ -41,5 +43,35 @@ public class GameControlTests
         Assert.Same(tonk.turretObject.transform, tonk.barrelObject.transform.parent);
         Assert.All(tonk.partList, part => Assert.Same(tonk.transform, part.transform.root));
         Assert.Same(tonk.transform, tonk.healthHUD.transform.parent);
+    }
+
+    [Fact]
+    public void AwakeLoadsTheWeaponsByNameAndFindsTheTerrain()
+    {
+        Program.BuildRange();
+        Assert.Equal(new[] { "Armor Piercing", "Mortar", "Shell" }, GameControl.WeaponList.Select(w => w.GetComponent<WeaponBasic>().weaponName));
+        Assert.NotNull(GameControl.terrain);
+        Assert.Same(Object.FindObjectOfType<TerrainCollider>(), GameControl.terrain);
+        Assert.Equal(60, Application.targetFrameRate);
+    }
+
+    [Fact]
+    public void ShellDamageTakesTheArmourAsDamageTankDoesButShowsNoNumbers()
+    {
+        Program.BuildRange();
+        Initialization display = Program.tanks[0];
+        Run("hit 0 50");
+        Assert.Equal((170, 50), (display.healthCurrent, display.armor));
+        Run("hit 0 100");
+        Assert.Equal((110, 0), (display.healthCurrent, display.armor));
+        Run("hit 0 100");
+        Assert.Equal(10, display.healthCurrent);
+        Assert.Empty(Object.FindObjectsOfType<DamageNumber>());
+
+        Run("hit 0 100");
+        Assert.True(display.isDead);
+        Assert.Equal("Projectile", display.turretObject.tag);
+
+        GameControl.DealDamage(new GameObject("Crate"), 50);
     }
 }
