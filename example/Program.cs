@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    public const float FrameTime = 1f / 60f;
+    const float FrameTime = 1f / 60f;
     const string Usage = "usage: mouse X Y | right | scroll Y | wait S | pause | spawn | damage N D | hit N D | burn N H R S";
 
     // Every tank in the order the scene made it: the display tank, the player, then those spawned.
@@ -93,6 +93,7 @@ public static class Program
         view.phantomTarget = Child("Phantom Target", hull.transform, new Vector3(0f, 1.25f, 0f));
         tank.cameraThirdPerson = Child("Third Person Camera", view.phantomCamera.transform, new Vector3(0f, 3f, -8f));
         tank.cameraAim = Child("Aim Camera", view.phantomCamera.transform, new Vector3(0f, 0f, 0f));
+        // both are tagged MainCamera, so Camera.main is whichever of them is switched on
         foreach (GameObject camera in new[] { tank.cameraThirdPerson, tank.cameraAim })
         {
             camera.AddComponent<Camera>();

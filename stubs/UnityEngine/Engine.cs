@@ -99,7 +99,8 @@ namespace UnityEngine
             }
         }
 
-        // Runs a coroutine to its next yield and, if it goes on, keeps it until its wait is over.
+        // Runs a coroutine to its next yield and, if it goes on, keeps it until its wait is over:
+        // the seconds of a WaitForSeconds, else the next frame.
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             try
@@ -153,7 +154,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
 
         // There is no renderer to draw in.

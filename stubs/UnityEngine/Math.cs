@@ -28,7 +28,6 @@ namespace UnityEngine
 
         internal N.Vector3 Numerics => new N.Vector3(x, y, z);
         internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Vector2
@@ -70,7 +69,7 @@ namespace UnityEngine
         public static Quaternion operator *(Quaternion a, Quaternion b) => From(a.Numerics * b.Numerics);
         public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(N.Vector3.Transform(v.Numerics, q.Numerics));
 
-        public static float Angle(Quaternion a, Quaternion b)
+        static float Angle(Quaternion a, Quaternion b)
         {
             float dot = Math.Min(Math.Abs(N.Quaternion.Dot(a.Numerics, b.Numerics)), 1f);
             return dot > 0.999999f ? 0f : 2f * (float)Math.Acos(dot) * Mathf.Rad2Deg;
