@@ -164,7 +164,7 @@ public class Deaths : MonoBehaviour
             //add rigidbody, weight change, boost forward and off random axis
             tank.barrelObject.AddComponent<Rigidbody>();
             // The launch speed is an integer from 15 to 24.
-            tank.barrelObject.GetComponent<Rigidbody>().AddRelativeForce(tank.barrelObject.transform.forward * Random.Range(15, 25), ForceMode.VelocityChange);
+            tank.barrelObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * Random.Range(15, 25), ForceMode.VelocityChange);
             tank.barrelObject.GetComponent<Rigidbody>().mass = 100f;
         }
         //if you have a turret, the turret rips off and spins
@@ -176,9 +176,9 @@ public class Deaths : MonoBehaviour
             // The turret gets a small random tilt of -5 to 4 degrees per axis before it is
             // launched upward and spun.
             tank.turretObject.transform.localEulerAngles = new Vector3(Random.Range(-5, 5), Random.Range(-5, 5), Random.Range(-5, 5));
-            tank.turretObject.GetComponent<Rigidbody>().AddRelativeForce(tank.turretObject.transform.up * Random.Range(10, 20), ForceMode.VelocityChange);
-            tank.turretObject.GetComponent<Rigidbody>().AddRelativeTorque(tank.turretObject.transform.up * Random.Range(-15, 15), ForceMode.VelocityChange);
-            tank.turretObject.GetComponent<Rigidbody>().AddRelativeTorque(tank.turretObject.transform.right * Random.Range(-15, 15), ForceMode.VelocityChange);
+            tank.turretObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * Random.Range(10, 20), ForceMode.VelocityChange);
+            tank.turretObject.GetComponent<Rigidbody>().AddRelativeTorque(Vector3.up * Random.Range(-15, 15), ForceMode.VelocityChange);
+            tank.turretObject.GetComponent<Rigidbody>().AddRelativeTorque(Vector3.right * Random.Range(-15, 15), ForceMode.VelocityChange);
 
             //heavier turret = 300/250
             if (tank.turret == Initialization.TurretParts.closed)

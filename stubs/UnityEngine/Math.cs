@@ -17,6 +17,10 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 forward => new Vector3(0f, 0f, 1f);
+        public static Vector3 up => new Vector3(0f, 1f, 0f);
+        public static Vector3 right => new Vector3(1f, 0f, 0f);
+
         public float magnitude => (float)Math.Sqrt(Dot(this, this));
         public Vector3 normalized => magnitude > 0f ? this / magnitude : this;
 
