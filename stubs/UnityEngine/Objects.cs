@@ -213,9 +213,9 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value.x, value.y, value.z);
         }
 
-        public Vector3 forward => rotation * new Vector3(0f, 0f, 1f);
-        public Vector3 up => rotation * new Vector3(0f, 1f, 0f);
-        public Vector3 right => rotation * new Vector3(1f, 0f, 0f);
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 up => rotation * Vector3.up;
+        public Vector3 right => rotation * Vector3.right;
 
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
