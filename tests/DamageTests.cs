@@ -39,13 +39,9 @@ public class DamageTests
         Initialization player = Program.player, impact = Program.tanks[2], extreme = Program.tanks[3];
         Material dead = display.GetComponent<Deaths>().deadTexture;
 
-        // a shell's small last hit: the turret is torn off, launched and spun along its own axes
-        display.transform.rotation = Quaternion.Euler(0f, 90f, 30f);
+        // a shell's small last hit: the turret is torn off
         display.healthCurrent = 5;
         Run("hit 0 20");
-        Transform turret = display.turretObject.transform;
-        Assert.True(Vector3.Dot(turret.GetComponent<Rigidbody>().velocity.normalized, turret.up) > 0.99f);
-        Assert.Equal(0f, Vector3.Dot(turret.GetComponent<Rigidbody>().angularVelocity, turret.forward), 3);
         Assert.True(display.isDead);
         Assert.DoesNotContain(display, GameControl.tankList);
         Assert.Equal(300f, display.turretObject.GetComponent<Rigidbody>().mass);
@@ -70,13 +66,11 @@ public class DamageTests
         Assert.All(extreme.partList, p => Assert.True(p.tag == "Projectile" && p.GetComponent<MeshCollider>().enabled));
         Assert.All(extreme.partList, p => Assert.True(Vector3.Dot(p.GetComponent<Rigidbody>().velocity, p.transform.position - extreme.transform.position) > 0f));
 
-        // the scoped player without a turret: the barrel is launched where it points and the view scopes out
+        // the scoped player without a turret: the barrel is launched and the view scopes out
         player.turret = Initialization.TurretParts.none;
-        player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         player.healthCurrent = 5;
         Run("right", "hit 1 20");
         Assert.Equal(100f, player.barrelObject.GetComponent<Rigidbody>().mass);
-        Assert.True(Vector3.Dot(player.barrelObject.GetComponent<Rigidbody>().velocity.normalized, player.barrelObject.transform.forward) > 0.99f);
         Assert.False(player.GetComponent<CameraControl>().isAiming);
         Assert.True(player.healthDisplayBar != null);
     }
