@@ -72,7 +72,7 @@ public class Deaths : MonoBehaviour
             dmgNum.transform.position = new Vector3(transform.position.x, transform.position.y + 2f, transform.position.z);
             dmgNum.SetActive(true);
             dmgNum.GetComponent<DamageNumber>().tank = tank;
-            dmgNum.GetComponent<DamageNumber>().damage = Mathf.RoundToInt(damageTaken);
+            dmgNum.GetComponent<DamageNumber>().damage = damageTaken;
             dmgNum.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(Random.Range(-6, 2) + 2, Random.Range(2, 4), Random.Range(-6, 2) + 2), ForceMode.VelocityChange);
         }
     }
