@@ -78,12 +78,12 @@ public class GameControl : MonoBehaviour
 
         // Random.Range(1, 4) yields 1 to 3, so each of the three options has a one-in-three
         // chance. The same variable is reused for every part.
-        int randTrack = UnityEngine.Random.Range(1, 4);
-        if (randTrack == 1)
+        int randPart = UnityEngine.Random.Range(1, 4);
+        if (randPart == 1)
         {
             descendingTonk.tracks = Initialization.TrackParts.metal;
         }
-        else if (randTrack == 2)
+        else if (randPart == 2)
         {
             descendingTonk.tracks = Initialization.TrackParts.rubber;
         }
@@ -92,12 +92,12 @@ public class GameControl : MonoBehaviour
             descendingTonk.tracks = Initialization.TrackParts.wheels;
         }
 
-        randTrack = UnityEngine.Random.Range(1, 4);
-        if (randTrack == 1)
+        randPart = UnityEngine.Random.Range(1, 4);
+        if (randPart == 1)
         {
             descendingTonk.girders = Initialization.GirderParts.girder;
         }
-        else if (randTrack == 2)
+        else if (randPart == 2)
         {
             descendingTonk.girders = Initialization.GirderParts.sideSkirts;
         }
@@ -107,12 +107,12 @@ public class GameControl : MonoBehaviour
         }
 
         //armor randomly selected
-        randTrack = UnityEngine.Random.Range(1, 4);
-        if (randTrack == 1)
+        randPart = UnityEngine.Random.Range(1, 4);
+        if (randPart == 1)
         {
             descendingTonk.armorLevel = Initialization.ArmorParts.light;
         }
-        else if (randTrack == 2)
+        else if (randPart == 2)
         {
             descendingTonk.armorLevel = Initialization.ArmorParts.medium;
         }
@@ -122,12 +122,12 @@ public class GameControl : MonoBehaviour
         }
 
         //turret randomly selected
-        randTrack = UnityEngine.Random.Range(1, 4);
-        if (randTrack == 1)
+        randPart = UnityEngine.Random.Range(1, 4);
+        if (randPart == 1)
         {
             descendingTonk.turret = Initialization.TurretParts.closed;
         }
-        else if (randTrack == 2)
+        else if (randPart == 2)
         {
             descendingTonk.turret = Initialization.TurretParts.open;
         }
@@ -137,12 +137,12 @@ public class GameControl : MonoBehaviour
         }
 
         //barrel randomly selected
-        randTrack = UnityEngine.Random.Range(1, 4);
-        if (randTrack == 1)
+        randPart = UnityEngine.Random.Range(1, 4);
+        if (randPart == 1)
         {
             descendingTonk.barrel = Initialization.BarrelParts.rifled;
         }
-        else if (randTrack == 2)
+        else if (randPart == 2)
         {
             descendingTonk.barrel = Initialization.BarrelParts.smooth;
         }
